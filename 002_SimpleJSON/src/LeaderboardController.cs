@@ -98,7 +98,7 @@ public class LeaderboardController : MonoBehaviour
                 int __score = child["score"].AsInt;
                 if (__score != Items.bestScore)
                 {
-                    PlayerPrefsController.SetStringData("BEST_SCORE", __score.ToString());
+                    Items.bestScore = __score;
                 }
             }
 

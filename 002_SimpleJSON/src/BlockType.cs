@@ -1,0 +1,5 @@
+public enum BlockType
+{
+    fourBlock,
+    fiveBlock
+}

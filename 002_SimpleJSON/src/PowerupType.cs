@@ -1,0 +1,7 @@
+public enum PowerupType
+{
+    NONE,
+    SPEED,
+    DOUBLEFIRE,
+    DOUBLEDAMAGE
+}

@@ -398,6 +398,7 @@ public class UImanager : MonoBehaviour {
         Debug.Log(" $$$ continueGame");
         endPanelGo.SetActive(false);
         mainMenuPanel.SetActive(false);
+        secondChancePanel.SetActive(false);
         CancelCountDown();
         GameManager.instance.gameState = GameStates.InGame;
         GameManager.instance.SetForContinueGame();

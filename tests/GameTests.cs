@@ -322,6 +322,28 @@ public class GameTests
     }
 
     [Fact]
+    public void QuitInTheExitPopupEndsThePlayer()
+    {
+        System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet", "Play.dll")
+        {
+            WorkingDirectory = System.AppContext.BaseDirectory,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["PERSISTENT_DATA_PATH"] = Directory.CreateTempSubdirectory("play").FullName;
+        System.Diagnostics.Process play = System.Diagnostics.Process.Start(start);
+        play.StandardInput.WriteLine("wait 0.2");
+        play.StandardInput.WriteLine("tap Exit");
+        play.StandardInput.WriteLine("tap Quit");
+        play.StandardInput.Close();
+        string output = play.StandardOutput.ReadToEnd();
+        Assert.True(play.WaitForExit(30000));
+        Assert.Contains("Game3 | Name: Tank Duel", output);
+        Assert.DoesNotContain("> tap Quit" + System.Environment.NewLine + "Cannon", output);
+        Assert.NotEqual(0, play.ExitCode);
+    }
+
+    [Fact]
     public void RatePopupAnswersAndRateUsResultsActAsTheirCodeSays()
     {
         Support.NewDevice();

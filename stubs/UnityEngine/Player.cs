@@ -165,7 +165,11 @@ namespace UnityEngine
 
         private static void Set(string key, string value)
         {
-            Values[key] = value;
+            if (Values.TryGetValue(key, out string old) && old == value)
+            {
+                return;
+            }
+            values[key] = value;
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }
 

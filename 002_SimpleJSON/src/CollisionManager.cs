@@ -10,10 +10,6 @@ public class CollisionManager : MonoBehaviour
     public void OrthographicSizeChanged()
     {
         ShootManager shootManager = ShootManager.instance;
-        if (shootManager.activeBalls == null)
-        {
-            return;
-        }
         foreach (Ball ball in shootManager.activeBalls)
         {
             ball.OrthographicSizeChanged();

@@ -54,6 +54,6 @@ public class HTTPControllerScript
 
     public static IEnumerator LogViewBanner(int type, string id)
     {
-        return Get("/log_view?" + Device() + "&type=" + type + "&id=" + Uri.EscapeDataString(id ?? string.Empty), null);
+        return Get("/log_view?" + Device() + "&type=" + type + "&id=" + Uri.EscapeDataString(id), null);
     }
 }

@@ -179,7 +179,7 @@ namespace UnityEngine
             {
                 foreach (Component c in components.ToArray())
                 {
-                    if (c is MonoBehaviour mb && gameObjectActive())
+                    if (c is MonoBehaviour mb && activeInHierarchy)
                     {
                         mb.Wake();
                     }
@@ -202,11 +202,6 @@ namespace UnityEngine
                     child.Activated(nowActive);
                 }
             }
-        }
-
-        private bool gameObjectActive()
-        {
-            return activeInHierarchy;
         }
 
         public T AddComponent<T>() where T : Component

@@ -178,7 +178,6 @@ namespace UnityEngine
         public static float time
         {
             get { return (float)timeExact; }
-            internal set { timeExact = value; }
         }
     }
 }

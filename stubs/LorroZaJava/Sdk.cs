@@ -94,38 +94,61 @@ namespace com.lorroza.sdk
         }
     }
 
-    public class AMInterstitial
+    // One full-screen format's listener and ready state: a load makes it ready, a show uses it up.
+    internal class AdSlot
     {
-        private static AndroidJavaProxy listener;
-        private static bool ready;
+        public AndroidJavaProxy listener;
+        private bool ready;
 
-        public static void setListener(AndroidJavaProxy value)
+        public void Load(string what, params object[] loadedArgs)
         {
-            listener = value;
-        }
-
-        public static void load(Activity activity)
-        {
-            if (AMSDK.Request(listener, "interstitial load"))
+            if (AMSDK.Request(listener, what))
             {
                 ready = true;
-                listener?.Invoke("onLoaded", new object[0]);
+                listener?.Invoke("onLoaded", loadedArgs);
             }
         }
 
-        public static bool isReady()
+        public bool IsReady()
         {
             return ready;
         }
 
-        public static void show(Activity activity)
+        public void Show(params (string method, object[] args)[] callbacks)
         {
             if (ready)
             {
                 ready = false;
-                listener?.Invoke("onShowed", new object[0]);
-                listener?.Invoke("onClosed", new object[0]);
+                foreach ((string method, object[] args) in callbacks)
+                {
+                    listener?.Invoke(method, args);
+                }
             }
+        }
+    }
+
+    public class AMInterstitial
+    {
+        private static readonly AdSlot slot = new AdSlot();
+
+        public static void setListener(AndroidJavaProxy value)
+        {
+            slot.listener = value;
+        }
+
+        public static void load(Activity activity)
+        {
+            slot.Load("interstitial load");
+        }
+
+        public static bool isReady()
+        {
+            return slot.IsReady();
+        }
+
+        public static void show(Activity activity)
+        {
+            slot.Show(("onShowed", new object[0]), ("onClosed", new object[0]));
         }
     }
 
@@ -133,37 +156,26 @@ namespace com.lorroza.sdk
     {
         /// <summary>The reward this app's placement grants, as the SDK's dashboard would set it.</summary>
         public static string currency = "coins", amount = "10";
-        private static AndroidJavaProxy listener;
-        private static bool ready;
+        private static readonly AdSlot slot = new AdSlot();
 
         public static void setListener(AndroidJavaProxy value)
         {
-            listener = value;
+            slot.listener = value;
         }
 
         public static void load(Activity activity)
         {
-            if (AMSDK.Request(listener, "rewarded video load"))
-            {
-                ready = true;
-                listener?.Invoke("onLoaded", new object[] { currency, amount });
-            }
+            slot.Load("rewarded video load", currency, amount);
         }
 
         public static bool isReady()
         {
-            return ready;
+            return slot.IsReady();
         }
 
         public static void show(Activity activity)
         {
-            if (ready)
-            {
-                ready = false;
-                listener?.Invoke("onShowed", new object[0]);
-                listener?.Invoke("onCompleted", new object[] { currency, amount });
-                listener?.Invoke("onClosed", new object[0]);
-            }
+            slot.Show(("onShowed", new object[0]), ("onCompleted", new object[] { currency, amount }), ("onClosed", new object[0]));
         }
     }
 }

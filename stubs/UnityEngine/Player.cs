@@ -226,11 +226,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone
-        {
-            get { return true; }
-        }
-
         public void LoadImageIntoTexture(Texture2D texture)
         {
             texture.LoadImage(bytes);

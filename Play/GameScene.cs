@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -85,7 +86,8 @@ public static partial class Scenes
         security.scriptsGameObject = scripts;
         security.appIdentifier = BuildIdentifier;
 
-        // The playfield: the cannon, three power-ups, the ball prefab and five recycled rows.
+        // The playfield: the cannon, three power-ups, the ball prefab and six recycled rows, so
+        // a run lays out row 6, the first with a power-up, when it starts.
         GameObject cannon = Make("Cannon", null);
         cannon.transform.position = new Vector3(0, -4, 0);
         cannon.transform.localScale = new Vector3(0.8f, 0.8f, 1);
@@ -113,7 +115,7 @@ public static partial class Scenes
         shootManager.ballPrefab = Engine.MakePrefab(Sprite<Ball>("Ball", null).gameObject);
 
         gameManager.blockLines = new List<BlockLine>();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 6; i++)
         {
             GameObject line = Make("BlockLine" + i, null);
             BlockLine blockLine = line.AddComponent<BlockLine>();
@@ -152,10 +154,8 @@ public static partial class Scenes
         ui.tankLevelText = Tmp("Tank", menu);
         ui.speedLevelText = Tmp("SpeedLevel", menu);
         ui.statSpeedValueText = Tmp("Speed", menu);
-        ui.upgradeSpeedValueText = Tmp("SpeedPrice", menu);
         ui.damageLevelText = Tmp("DamageLevel", menu);
         ui.statDamageValueText = Tmp("Damage", menu);
-        ui.upgradeDamageValueText = Tmp("DamagePrice", menu);
 
         Transform second = Make("SecondChance", canvas, false).transform;
         ui.secondChancePanel = second.gameObject;
@@ -180,6 +180,9 @@ public static partial class Scenes
         endPanel.upgradeSpeedButton = ui.upgradeSpeedButton = upgradeSpeed.GetComponent<Image>();
         endPanel.upgradeDamageButton = ui.upgradeDamageButton = upgradeDamage.GetComponent<Image>();
         ui.upgradeButton = upgradeSpeed;
+        // Both scripts grey out and show the same price texts, as they do the buttons.
+        ui.upgradeSpeedValueText = endPanel.upgradeSpeedValueText;
+        ui.upgradeDamageValueText = endPanel.upgradeDamageValueText;
 
         LoadingPanel loading = Add<LoadingPanel>("Loading", canvas);
         Set(loading, "_myBG", loading.gameObject.AddComponent<Image>());
@@ -258,7 +261,9 @@ public static partial class Scenes
         ChangeNameController changeName = Add<ChangeNameController>("ChangeNamePopup", canvas, false);
         Transform nameBorder = Make("Border", changeName.transform).transform;
         Set(changeName, "_myBorder", nameBorder);
-        Set(changeName, "_myInput", Add<InputField>("NameInput", nameBorder));
+        InputField nameInput = Add<InputField>("NameInput", nameBorder);
+        nameInput.characterLimit = 15;
+        Set(changeName, "_myInput", nameInput);
         Set(changeName, "_myTxtMessage", Label("Message", nameBorder));
         Set(changeName, "_myController", board);
         Btn("Submit", nameBorder, () => changeName.BtnClick(0));
@@ -274,7 +279,8 @@ public static partial class Scenes
         Set(splash, "_gamePlay", hud.gameObject);
 
         Host.status = () => "Cannon x=" + cannon.transform.position.x.ToString("0.00") + "  camera size=" + Camera.main.orthographicSize.ToString("0.00")
-            + "  balls=" + shootManager.activeBalls?.Count + "  rows y=" + string.Join(",", gameManager.blockLines.FindAll(l => l.gameObject.activeSelf).ConvertAll(l => l.transform.position.y.ToString("0.0")));
+            + "  balls=" + shootManager.activeBalls?.Count + "  rows y=" + string.Join(",", gameManager.blockLines.FindAll(l => l.gameObject.activeSelf).ConvertAll(l => l.transform.position.y.ToString("0.0")))
+            + "  power-ups=" + string.Join(",", new[] { gameManager.speedPowerup, gameManager.doubleFirePowerup, gameManager.damagePowerup }.Where(p => p.GetComponent<SpriteRenderer>().enabled).Select(p => p._powerUpType + " at " + p.transform.position.x.ToString("0.0") + "," + p.transform.position.y.ToString("0.0")));
         Engine.EndLoad();
     }
 

@@ -96,7 +96,7 @@ public class GameTests
         Support.PlayRun();
         Assert.Equal(GameStates.InGame, GameManager.instance.gameState);
         Assert.False(Support.Find("MainMenu").activeSelf);
-        Engine.Run(10);
+        Engine.Run(4);
         int score = GameManager.instance.score;
         Assert.True(score > 0);
         Assert.Equal(score, Items.bestScore);
@@ -120,6 +120,28 @@ public class GameTests
         Block block = line.blocksOfThisLine.First(b => b.isActive && b.transform.position.x > -1.4f);
         Host.Execute("drag 1080");
         Assert.Equal(block.GetMinX() - 0.4f, cannon.position.x, 3);
+    }
+
+    [Fact]
+    public void TheFirstPowerupLiesAboveRowSixAndTheNextComesWithRowTwelve()
+    {
+        Support.NewDevice();
+        Support.PlayRun();
+        GameManager game = GameManager.instance;
+        Powerup[] powerups = { game.speedPowerup, game.doubleFirePowerup, game.damagePowerup };
+        BlockLine six = game.blockLines[5];
+        Assert.Equal(new[] { game.speedPowerup }, powerups.Where(p => p.GetComponent<SpriteRenderer>().enabled));
+        Assert.InRange(game.speedPowerup.transform.position.y - six.transform.position.y, 0.8f, 3f);
+
+        // The cannon out of the rows' reach, so the run lasts until row 12 comes through line six.
+        Support.Find("Cannon").transform.position = new Vector3(0, -30, 0);
+        for (int i = 0; i < 3600 && !game.doubleFirePowerup.GetComponent<SpriteRenderer>().enabled; i++)
+        {
+            Engine.Frame();
+        }
+        Assert.True(six.transform.position.y > game.blockLines.Where(l => l != six).Max(l => l.transform.position.y));
+        Assert.InRange(game.doubleFirePowerup.transform.position.y - six.transform.position.y, 0.8f, 3f);
+        Assert.False(game.damagePowerup.GetComponent<SpriteRenderer>().enabled);
     }
 
     [Fact]
@@ -242,6 +264,15 @@ public class GameTests
         Assert.Equal(20, PlayerSpriteController._instance.GetSpeedLevelLimit());
         Assert.Equal(Color.white, speedButton.color);
         Assert.Equal("tank1", Support.Find("Cannon").GetComponent<SpriteRenderer>().sprite.name);
+        // The end panel shows both prices again, each what the next tap charges.
+        foreach (string stat in new[] { "Speed", "Damage" })
+        {
+            Assert.True(Support.Find(stat + "Price").activeSelf);
+            long money = GameManager.instance.getMoney();
+            string shown = Text("EndPanel", stat + "Price");
+            Support.Tap("Upgrade" + stat);
+            Assert.Equal(shown, BlockPatternManager.instance.getString(money - GameManager.instance.getMoney()));
+        }
 
         Support.NewDevice();
         Items.tankLevel = 9;
@@ -300,6 +331,26 @@ public class GameTests
         Engine.Run(0.1f);
         Assert.Equal("Change name fail", Text("ChangeNamePopup", "Message"));
         Assert.Equal("", PlayerPrefs.GetString("USER_NAME"));
+    }
+
+    [Fact]
+    public void ALongNameIsCutToFifteenCharactersAndTheLeaderboardStillLoads()
+    {
+        Support.NewDevice();
+        Support.StartGame();
+        Support.Tap("Leaderboard");
+        Engine.Run(0.1f);
+        Support.Tap("ChangeName");
+        Host.Execute("type Christopher Robin");
+        Support.Tap("Submit");
+        Engine.Run(0.5f);
+        Assert.Equal("Christopher Rob", PlayerPrefs.GetString("USER_NAME"));
+
+        Support.StartGame();
+        Support.Tap("Leaderboard");
+        Engine.Run(0.1f);
+        Assert.Equal("", Text("LeaderboardPanel", "Status"));
+        Assert.Contains(Host.Active<ItemLeaderboard>(), r => r._txtName.text == "Christopher Rob");
     }
 
     [Fact]

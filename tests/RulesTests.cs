@@ -26,8 +26,16 @@ public class RulesTests
     public void ValuesAndPricesGrowWithTheIndexThatTheTankOffsets()
     {
         BlockPatternManager numbers = BlockPatternManager.instance;
-        Assert.Equal(new long[] { 40, 50, 60 }, new[] { 1, 2, 3 }.Select(numbers.getSpeedUpgradeMoney));
-        Assert.True(numbers.getDamageUpgradeMoney(23) > numbers.getDamageUpgradeMoney(13));
+        GameManager.instance.speedLevel = 40;
+        Assert.True(GameManager.instance.getCurrentBallDamage() > 0);
+        Items.tankLevel = 9;
+        int top = PlayerSpriteController._instance.GetSpeedLevelLimit() + 10 * 9;
+        foreach (System.Func<int, long> prices in new System.Func<int, long>[] { numbers.getSpeedUpgradeMoney, numbers.getDamageUpgradeMoney })
+        {
+            long[] all = Enumerable.Range(1, top).Select(prices).ToArray();
+            Assert.All(Enumerable.Range(1, top - 1), i => Assert.True(all[i] > all[i - 1], "price at index " + (i + 1)));
+            Assert.True(all[top - 1] < long.MaxValue);
+        }
         Assert.True(numbers.getDamageValue(11) > numbers.getDamageValue(10));
         Assert.True(numbers.getSpeedValue(2) > numbers.getSpeedValue(1));
 
@@ -41,6 +49,9 @@ public class RulesTests
     public void PatternsFollowTheRowAndThePlayersLevels()
     {
         BlockPatternManager numbers = BlockPatternManager.instance;
+        GameManager.instance.playerShoot.CalculateShootTimerAndTransformSpeed();
+        Assert.Equal(1f, GameManager.instance.getBallTransformSpeedOverTime());
+        Random.InitState(5);
         numbers.initAndSetSpeedAndDamageLevels(1, 1);
         BlockLinePattern[] rows = Enumerable.Range(0, 10).Select(i => numbers.getNextBlockLinePattern()).ToArray();
         Assert.Equal(Enumerable.Range(1, 10), rows.Select(r => r.rowIndex));
@@ -51,9 +62,19 @@ public class RulesTests
         Assert.True(rows.Select(r => r.blockValues.Sum(b => b.Value)).Distinct().Count() > 3);
         int weak = rows.Sum(r => r.blockValues.Sum(b => b.Value));
 
-        numbers.initAndSetSpeedAndDamageLevels(10, 10);
+        // The same rolls at speed level 30 follow the fire rate's multiplier, not the level over 5.
+        GameManager.instance.speedLevel = 30;
+        GameManager.instance.playerShoot.CalculateShootTimerAndTransformSpeed();
+        float multiplier = GameManager.instance.getBallTransformSpeedOverTime();
+        Assert.InRange(multiplier, 1.3f, 1.4f);
+        Random.InitState(5);
+        numbers.initAndSetSpeedAndDamageLevels(30, 1);
+        int fast = Enumerable.Range(0, 10).Sum(i => numbers.getNextBlockLinePattern().blockValues.Sum(b => b.Value));
+        Assert.InRange(fast, weak * (multiplier - 0.1f), weak * (multiplier + 0.1f));
+
+        numbers.initAndSetSpeedAndDamageLevels(30, 10);
         int strong = Enumerable.Range(0, 10).Sum(i => numbers.getNextBlockLinePattern().blockValues.Sum(b => b.Value));
-        Assert.True(strong > 5 * weak);
+        Assert.True(strong > 5 * fast);
     }
 
     [Fact]
@@ -73,12 +94,12 @@ public class RulesTests
         ShootManager balls = ShootManager.instance;
         balls.activeBalls.ToList().ForEach(balls.DeactivateBall);
         Block block = GameManager.instance.blockLines[0].blocksOfThisLine[0];
-        block.SetBlock(5, Color.white);
+        block.SetBlock(15, Color.white);
 
         balls.Shoot(0.18f, block.transform.position + new Vector3(-2, 0, 0), Vector2.up, 0);
         GameManager.instance.collisionManager.CheckCollisionBallsToBlocks();
         Assert.Single(balls.activeBalls);
-        Assert.Equal("5", block.text.text);
+        Assert.Equal("15", block.text.text);
 
         balls.activeBalls.ToList().ForEach(balls.DeactivateBall);
         balls.Shoot(0.18f, block.transform.position, Vector2.up, 0);
@@ -86,7 +107,7 @@ public class RulesTests
         GameManager.instance.collisionManager.CheckCollisionBallsToBlocks();
         Assert.Empty(balls.activeBalls);
         Assert.Contains(ball, balls.deactiveBalls);
-        Assert.Equal("4", block.text.text);
+        Assert.Equal("5", block.text.text);
 
         block.SetBlock(1, Color.white);
         balls.Shoot(0.18f, block.transform.position, Vector2.up, 0);

@@ -80,8 +80,8 @@ public class BlockLine : MonoBehaviour {
 			blocksOfThisLine [i].gameObject.SetActive (true);
 		}
 
-		// Row index 6 also matches the modulo check in MyUpdate, so when reached that way two
-		// power-ups are requested for the same row.
+		// The scene's six lines lay out row 6 when a run starts, so MyUpdate's modulo check, which
+		// would request a second power-up for it, first meets row 12.
 		if (pattern.rowIndex == 6){	// start of game
 			getNextPowerupToTheMap ();
 		}

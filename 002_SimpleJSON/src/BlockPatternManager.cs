@@ -15,7 +15,6 @@ public class BlockPatternManager : MonoBehaviour
 
     private int rowIndex;
     private int powerupIndex;
-    private int speedLevel = 1;
     private int damageLevel = 1;
 
     private void Awake()
@@ -49,9 +48,10 @@ public class BlockPatternManager : MonoBehaviour
         return 10 + (level - 1) * 0.12f;
     }
 
+    // In tens, so the damage that GameManager divides by up to 4 at high speed levels stays above 0.
     public int getDamageValue(int index)
     {
-        return index + index * index / 10;
+        return 10 * (index + index * index / 10);
     }
 
     public long getSpeedUpgradeMoney(int index)
@@ -64,24 +64,23 @@ public class BlockPatternManager : MonoBehaviour
         return price(50, index);
     }
 
-    // Each step costs a quarter more than the last, rounded down to tens.
+    // Each step costs a fifth more than the last, so tank 9's top index still fits a long.
     private long price(long basePrice, int index)
     {
-        return (long)(basePrice * Math.Pow(1.25, index - 1)) / 10 * 10;
+        return (long)(basePrice * Math.Pow(1.2, index - 1));
     }
 
     public void initAndSetSpeedAndDamageLevels(int speedLevel, int damageLevel)
     {
-        this.speedLevel = speedLevel;
         this.damageLevel = damageLevel;
         rowIndex = 0;
         powerupIndex = 0;
     }
 
     /// <summary>
-    /// The next row: every fifth is a five-block row. Block values scale with the player's damage
-    /// and fire rate and with the row index, each varied at random; the colour index rises with the
-    /// value within the row.
+    /// The next row: every fifth is a five-block row. Block values scale with the player's damage,
+    /// with the fire rate through the cannon's pattern multiplier and with the row index, each varied
+    /// at random; the colour index rises with the value within the row.
     /// </summary>
     public BlockLinePattern getNextBlockLinePattern()
     {
@@ -92,7 +91,7 @@ public class BlockPatternManager : MonoBehaviour
         pattern.distanceYbetweenLines = UnityEngine.Random.Range(3f, 5f);
 
         int count = pattern.type == BlockType.fiveBlock ? 5 : 4;
-        int strength = getDamageValue(damageLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()) * (1 + speedLevel / 5);
+        float strength = getDamageValue(damageLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()) * GameManager.instance.getBallTransformSpeedOverTime();
         int colors = UImanager.instance.blockColors.Count;
         for (int i = 0; i < count; i++)
         {

@@ -44,7 +44,15 @@ namespace UnityEngine.UI
 
     public class InputField : Behaviour
     {
-        public string text = string.Empty;
+        /// <summary>0: no limit; else typed text is cut to this many characters.</summary>
+        public int characterLimit;
+        private string _text = string.Empty;
+
+        public string text
+        {
+            get { return _text; }
+            set { _text = characterLimit > 0 && value.Length > characterLimit ? value.Substring(0, characterLimit) : value; }
+        }
     }
 
     public class Button : Behaviour

@@ -152,9 +152,7 @@ public static partial class Scenes
         ui.menuBestscore = Label("BestScore", menu);
         ui.moneyText = Tmp("Money", menu);
         ui.tankLevelText = Tmp("Tank", menu);
-        ui.speedLevelText = Tmp("SpeedLevel", menu);
         ui.statSpeedValueText = Tmp("Speed", menu);
-        ui.damageLevelText = Tmp("DamageLevel", menu);
         ui.statDamageValueText = Tmp("Damage", menu);
 
         Transform second = Make("SecondChance", canvas, false).transform;
@@ -170,17 +168,17 @@ public static partial class Scenes
         endPanel.earningMoneyText = Tmp("Earned", end);
         endPanel.moneyText = Tmp("Money", end);
         endPanel.doubleButton = Btn("Double", end, ui.ShowAdsDouble).gameObject;
-        endPanel.speedLevelText = Tmp("SpeedLevel", end);
+        endPanel.speedLevelText = ui.speedLevelText = Tmp("SpeedLevel", end);
         endPanel.upgradeSpeedValueText = Tmp("SpeedPrice", end);
         Button upgradeSpeed = Btn("UpgradeSpeed", end, gameManager.upgradeSpeedClicked);
-        endPanel.damageLevelText = Tmp("DamageLevel", end);
+        endPanel.damageLevelText = ui.damageLevelText = Tmp("DamageLevel", end);
         endPanel.upgradeDamageValueText = Tmp("DamagePrice", end);
         Button upgradeDamage = Btn("UpgradeDamage", end, gameManager.upgradeDamageClicked);
         Btn("Restart", end, gameManager.RestartGame);
         endPanel.upgradeSpeedButton = ui.upgradeSpeedButton = upgradeSpeed.GetComponent<Image>();
         endPanel.upgradeDamageButton = ui.upgradeDamageButton = upgradeDamage.GetComponent<Image>();
         ui.upgradeButton = upgradeSpeed;
-        // Both scripts grey out and show the same price texts, as they do the buttons.
+        // Both scripts grey out and show the same level and price texts, as they do the buttons.
         ui.upgradeSpeedValueText = endPanel.upgradeSpeedValueText;
         ui.upgradeDamageValueText = endPanel.upgradeDamageValueText;
 

@@ -242,7 +242,7 @@ public class GameTests
         Assert.Equal(2, GameManager.instance.getCurrentBallSpeedLevel());
         Assert.Equal(2, GameManager.instance.getCurrentBallDamageLevel());
         Assert.Equal(money - 90, GameManager.instance.getMoney());
-        Assert.Equal("LEVEL 2", Text("MainMenu", "SpeedLevel"));
+        Assert.Equal("LEVEL 2", Text("EndPanel", "SpeedLevel"));
     }
 
     [Fact]
@@ -264,7 +264,9 @@ public class GameTests
         Assert.Equal(20, PlayerSpriteController._instance.GetSpeedLevelLimit());
         Assert.Equal(Color.white, speedButton.color);
         Assert.Equal("tank1", Support.Find("Cannon").GetComponent<SpriteRenderer>().sprite.name);
-        // The end panel shows both prices again, each what the next tap charges.
+        // The end panel shows both raised levels and both prices again, each what the next tap charges.
+        Assert.Equal("LEVEL 11", Text("EndPanel", "SpeedLevel"));
+        Assert.Equal("LEVEL 11", Text("EndPanel", "DamageLevel"));
         foreach (string stat in new[] { "Speed", "Damage" })
         {
             Assert.True(Support.Find(stat + "Price").activeSelf);
@@ -273,6 +275,11 @@ public class GameTests
             Support.Tap("Upgrade" + stat);
             Assert.Equal(shown, BlockPatternManager.instance.getString(money - GameManager.instance.getMoney()));
         }
+        Support.StartGame();
+        Engine.Run(0.5f);
+        Assert.Equal(12, Items.speedLevel);
+        Assert.Equal(12, Items.damageLevel);
+        Assert.Equal("LEVEL 12", Text("EndPanel", "DamageLevel"));
 
         Support.NewDevice();
         Items.tankLevel = 9;
@@ -281,6 +288,8 @@ public class GameTests
         Support.StartGame();
         Engine.Run(0.5f);
         Assert.Equal(9, Items.tankLevel);
+        Assert.Equal(Color.gray, Support.Find("UpgradeSpeed").GetComponent<Image>().color);
+        Assert.Equal(Color.gray, Support.Find("UpgradeDamage").GetComponent<Image>().color);
     }
 
     [Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The tank: its level (saved in Items.tankLevel), its sprite, and the stat level limits that
-/// rise with it.
+/// rise with it. A promotion also saves the raise of both stat levels that its callers make.
 /// </summary>
 public class PlayerSpriteController : MonoBehaviour
 {
@@ -48,6 +48,8 @@ public class PlayerSpriteController : MonoBehaviour
         if (GetCurrentTankLevel() < GetMaxTankLevel())
         {
             Items.tankLevel = GetCurrentTankLevel() + 1;
+            Items.speedLevel += 1;
+            Items.damageLevel += 1;
             GetComponent<SpriteRenderer>().sprite = tankLevelSprite[GetCurrentTankLevel()];
         }
     }

@@ -220,6 +220,14 @@ public class GameTests
         Assert.False(Support.Find("Double").activeSelf);
         UImanager.instance.ShowAdsDouble();
         Assert.Equal(2L * score, GameManager.instance.getMoney());
+        // The next run offers the second chance and the doubling again.
+        Support.Tap("Restart");
+        Support.Tap("Play");
+        Engine.Run(0.3f);
+        RunUntilGameOver();
+        Assert.True(Support.Find("SecondChance").activeSelf);
+        Support.Tap("NoThanks");
+        Assert.True(Support.Find("Double").activeSelf);
     }
 
     [Fact]
@@ -259,7 +267,6 @@ public class GameTests
         Assert.Equal(Color.gray, speedButton.color);
         Assert.False(Host.Execute("tap UpgradeSpeed"));
         Support.Tap("UpgradeDamage");
-        Engine.Frame();
         Assert.Equal(1, Items.tankLevel);
         Assert.Equal(20, PlayerSpriteController._instance.GetSpeedLevelLimit());
         Assert.Equal(Color.white, speedButton.color);
@@ -379,6 +386,16 @@ public class GameTests
         Support.Tap("Game2/Install");
         Assert.Contains("1:3:" + SystemInfo.deviceUniqueIdentifier, Support.Server.views);
         Assert.Contains("[open url] https://play.google.com/store/apps/details?id=com.example.merge", Support.log.ToString());
+
+        // Images that fail to download are not cached, so a later open asks for them again.
+        Support.NewDevice();
+        Support.StartGame();
+        Engine.Run(0.1f);
+        BaseService._instance._dataMoreGame = BaseService._instance._dataMoreGame.Replace(Support.Server.Url, "http://127.0.0.1:9");
+        Support.Tap("Exit");
+        Engine.Run(0.1f);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "icon1.png")));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "banner1.png")));
     }
 
     [Fact]

@@ -111,11 +111,11 @@ public class EndPanel : MonoBehaviour
 
                 UImanager.instance.setSpeedLevelValueAndUpgrade(GameManager.instance.speedLevel,
                     BlockPatternManager.instance.getSpeedValue(GameManager.instance.speedLevel),
-                    BlockPatternManager.instance.getSpeedUpgradeMoney(GameManager.instance.speedLevel));
+                    BlockPatternManager.instance.getSpeedUpgradeMoney(GameManager.instance.speedLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()));
 
                 UImanager.instance.setDamageLeveValueAndUpgrade(GameManager.instance.damageLevel,
-                BlockPatternManager.instance.getDamageValue(GameManager.instance.damageLevel),
-                BlockPatternManager.instance.getDamageUpgradeMoney(GameManager.instance.damageLevel));
+                BlockPatternManager.instance.getDamageValue(GameManager.instance.damageLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()),
+                BlockPatternManager.instance.getDamageUpgradeMoney(GameManager.instance.damageLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()));
 
             }
         }

@@ -39,11 +39,12 @@ public class ItemMoreGameScript : MonoBehaviour {
       _iconTexture = new Texture2D(2, 2, TextureFormat.DXT1, false);
       yield return www;
       www.LoadImageIntoTexture(_iconTexture);
-      if(_iconTexture == null) {
+      if(_iconTexture == null || !string.IsNullOrEmpty(www.error)) {
         Debug.Log("K load dc");
       } else if(!FileController.isHaveImg(_linkFileIcon)) {
         FileController.SaveTextureToFile(_iconTexture, _linkFileIcon);
       }
+      www.Dispose();
     }
     _iconImg.sprite = Sprite.Create(this._iconTexture, new Rect(0, 0, this._iconTexture.width, this._iconTexture.height), new Vector2(0.5f, 0.5f), 100f, 0, SpriteMeshType.FullRect);
   }
@@ -57,11 +58,12 @@ public class ItemMoreGameScript : MonoBehaviour {
       _imgTexture = new Texture2D(400, 200, TextureFormat.ARGB4444, false);
       yield return www;
       www.LoadImageIntoTexture(_imgTexture);
-      if(_imgTexture == null) {
+      if(_imgTexture == null || !string.IsNullOrEmpty(www.error)) {
         Debug.Log("K load dc");
       } else if(!FileController.isHaveImg(_linkFileBanner)) {
         FileController.SaveTextureToFile(_imgTexture, _linkFileBanner);
       }
+      www.Dispose();
     }
     _mainImg.sprite = Sprite.Create(this._imgTexture, new Rect(0, 0, this._imgTexture.width, this._imgTexture.height), new Vector2(0.5f, 0.5f), 100f, 0, SpriteMeshType.FullRect);
   }

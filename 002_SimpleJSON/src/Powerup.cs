@@ -59,9 +59,11 @@ public class Powerup : MonoBehaviour {
             yield return null;
             timer -= Time.deltaTime;
         }
-        // Always reverts to NONE, even when another Powerup has granted something newer in the
-        // meantime.
-        _playerShoot.getPowerup(PowerupType.NONE);
+        // Reverts to NONE only while this powerup is still the current one, so a newer one keeps
+        // its own six seconds.
+        if (_playerShoot.getCurrentPowerupType() == _powerUpType){
+            _playerShoot.getPowerup(PowerupType.NONE);
+        }
 
     }
 }

@@ -60,8 +60,8 @@ public class UImanager : MonoBehaviour {
         bestScoreTxt.text = "Best: " + BlockPatternManager.instance.getString(Items.bestScore);
         menuBestscore.text = BlockPatternManager.instance.getString(Items.bestScore);
         isDoubled = false;
-        // Starts true and is cleared once a rewarded video completes. It is handed to
-        // endPanel.UpdateTexts as the second argument.
+        // Starts true, is cleared once a rewarded video completes and is set again by StartGame.
+        // It is handed to endPanel.UpdateTexts as the second argument.
         isDbled = true;
         AdsController.OnRewardedVideoComplete += AdsController_OnRewardComplete;
         // Best score from before the run. UpdateLeaderBoard compares against this rather than the
@@ -106,11 +106,11 @@ public class UImanager : MonoBehaviour {
 
             instance.setSpeedLevelValueAndUpgrade(GameManager.instance.speedLevel,
                 BlockPatternManager.instance.getSpeedValue(GameManager.instance.speedLevel),
-                BlockPatternManager.instance.getSpeedUpgradeMoney(GameManager.instance.speedLevel));
+                BlockPatternManager.instance.getSpeedUpgradeMoney(GameManager.instance.speedLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()));
 
             instance.setDamageLeveValueAndUpgrade(GameManager.instance.damageLevel,
-                BlockPatternManager.instance.getDamageValue(GameManager.instance.damageLevel),
-                BlockPatternManager.instance.getDamageUpgradeMoney(GameManager.instance.damageLevel));
+                BlockPatternManager.instance.getDamageValue(GameManager.instance.damageLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()),
+                BlockPatternManager.instance.getDamageUpgradeMoney(GameManager.instance.damageLevel + 10 * PlayerSpriteController._instance.GetCurrentTankLevel()));
         }
 
 
@@ -132,6 +132,8 @@ public class UImanager : MonoBehaviour {
         upgradeButton.interactable = false;
         GameManager.instance.SetForStartGame();
         isSecondChanceOn = true;
+        isDoubled = false;
+        isDbled = true;
         bestScoreTxt.text = string.Empty;
         menuBestscore.gameObject.SetActive(false);
         currentBestScore = Items.bestScore;
@@ -187,7 +189,7 @@ public class UImanager : MonoBehaviour {
         upgradeButton.interactable = true;
         GameManager.instance.gameState = GameStates.ManinManu;
         // The second chance is offered at most once per run: StartGame arms it, and continuing or
-        // cancelling disarms it. It is also never offered once earnings have been doubled.
+        // cancelling disarms it. It is also never offered once earnings have been doubled in the run.
         if (Advertisement.IsReady() && isSecondChanceOn && !isDoubled)
         {
             secondChancePanel.SetActive(true);
@@ -234,6 +236,7 @@ public class UImanager : MonoBehaviour {
         // s, whichever comes first.
         loadingScreen.gameObject.SetActive(true);
         BaseService._instance.ShowAds(false, false, true);
+        AdsController.OnInterstitialClosed -= OffLoadingScreen;
         AdsController.OnInterstitialClosed += OffLoadingScreen;
         StartCoroutine(CloseLoading());
         endPanel.gameObject.SetActive(true);
@@ -371,7 +374,7 @@ public class UImanager : MonoBehaviour {
 
     /// <summary>
     /// One rewarded video serves two offers. While the second chance is armed it continues the run;
-    /// otherwise, once only, it pays the score again. For a score of 40, earnMoney receives 40 and
+    /// otherwise, once a run, it pays the score again. For a score of 40, earnMoney receives 40 and
     /// the panel shows 80.
     /// </summary>
     private void AdsController_OnRewardComplete()

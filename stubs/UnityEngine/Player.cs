@@ -200,7 +200,7 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier = Environment.MachineName + "-" + Environment.UserName;
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public readonly string text = string.Empty;
@@ -229,6 +229,11 @@ namespace UnityEngine
         public void LoadImageIntoTexture(Texture2D texture)
         {
             texture.LoadImage(bytes);
+        }
+
+        /// <summary>The body is a managed array, so there is nothing native to release.</summary>
+        public void Dispose()
+        {
         }
     }
 

@@ -24,7 +24,6 @@ public class Block : MonoBehaviour {
     if(GameManager.instance.gameState == GameStates.InGame) {
       if(transform.position.y < -1) {
         Vector2 playerPos = GameManager.instance.getPlayerPosition();
-        float distance = Vector2.Distance(playerPos, transform.position);
         if(Mathf.Abs(playerPos.x - transform.position.x) <= 1.1f) {
           if(transform.position.y > playerPos.y) {
             if(transform.position.y - playerPos.y < 1.1f) {

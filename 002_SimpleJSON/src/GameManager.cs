@@ -187,13 +187,10 @@ public class GameManager : MonoBehaviour
 
         // The next queued pattern is handed out and a fresh one is appended, keeping the queue
         // length constant. SetForStartGame seeds one entry, and this indexing needs that.
-        BlockLinePattern returnPattern = new BlockLinePattern();
-
-        returnPattern = patternList[0];
+        BlockLinePattern returnPattern = patternList[0];
         patternList.RemoveAt(0);
 
-        BlockLinePattern newPattern = BlockPatternManager.instance.getNextBlockLinePattern();
-        patternList.Add(newPattern);
+        patternList.Add(BlockPatternManager.instance.getNextBlockLinePattern());
         return returnPattern;       
     }
 
@@ -407,8 +404,8 @@ public class GameManager : MonoBehaviour
     internal void QuitGame()
     {
         // Ends the app by killing its own process.
-        ProcessThreadCollection y = Process.GetCurrentProcess().Threads;
-        foreach (ProcessThread thread in y)
+        ProcessThreadCollection threads = Process.GetCurrentProcess().Threads;
+        foreach (ProcessThread thread in threads)
             thread.Dispose();
         Process.GetCurrentProcess().Kill();
     }

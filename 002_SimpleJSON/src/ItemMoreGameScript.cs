@@ -8,12 +8,10 @@ public class ItemMoreGameScript : MonoBehaviour {
   [SerializeField] private Text _txtName, _txtScript;
   private Texture2D _iconTexture, _imgTexture;
   private string _linkIconGame, _idGame, _linkBanner, _androidLink, _iosLink, _linkFileIcon, _linkFileBanner;
-  public ItemMoreGameScript() {
-  }
   internal void SetData(JSONNode _node) {
     _txtName.text = _node["nameadv"].Value;
     _txtScript.text = _node["desadv"].Value;
-    _linkIconGame = _node["iconadv"].Value.Replace("\"", string.Empty); ;
+    _linkIconGame = _node["iconadv"].Value.Replace("\"", string.Empty);
     _idGame = _node["id"].Value;
     _linkBanner = _node["imageadv"].Value.Replace("\"", string.Empty);
     _androidLink = _node["linkandroid"].Value.Replace("\"", string.Empty);

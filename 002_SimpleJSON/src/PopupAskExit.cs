@@ -11,8 +11,6 @@ public class PopupAskExit : MonoBehaviour {
   internal int _numberItem = 1;
   private int widthScrollView = 600;
   private string _dataLoaded = string.Empty;
-  public PopupAskExit() {
-  }
   private void Start() {
     this.RegisterListener(EventID.DragScrollViewCompleted, (sender, param) => OnDragScrollViewCompleted((int)param));
   }

@@ -7,15 +7,11 @@ public class RateController : MonoBehaviour {
 
   public Image tankImg;
 
-    public RateController(){
-
-    }
-
     void OnEnable(){
         _myBorder.localScale = Vector3.one * 0.3f;
         _myBorder.DOScale(1f,0.25f).SetEase(Ease.OutBack).OnComplete(OnCompleteShow);
 
-        tankImg.GetComponent<Image>().sprite = PlayerSpriteController._instance.tankLevelSprite[PlayerSpriteController._instance.GetCurrentTankLevel()];
+        tankImg.sprite = PlayerSpriteController._instance.tankLevelSprite[PlayerSpriteController._instance.GetCurrentTankLevel()];
     }
 
     void OnCompleteShow(){

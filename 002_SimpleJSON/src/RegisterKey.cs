@@ -11,6 +11,4 @@ public class RegisterKey {
   public const string _GUIDE_GAME_COMPLETED = "GUIDE_GAME_COMPLETED";
   public const string IS_SHOW_RATE_POPUP = "IS_SHOW_RATE_POPUP";
   public const string COUNT_TIME_SHOW_RATE_POPUP = "COUNT_TIME_SHOW_RATE_POPUP";
-  public RegisterKey () {
-  }
 }

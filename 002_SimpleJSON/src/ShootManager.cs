@@ -64,12 +64,9 @@ public class ShootManager : MonoBehaviour {
     {
         if (deactiveBalls.Count > 0)
         {
-            Ball ball =  deactiveBalls.Dequeue();
-            return ball;
+            return deactiveBalls.Dequeue();
         }
 
-        GameObject ballGameObject = Instantiate(ballPrefab);
-        Ball ballComponent = ballGameObject.GetComponent<Ball>();
-        return ballComponent;
+        return Instantiate(ballPrefab).GetComponent<Ball>();
     }
 }

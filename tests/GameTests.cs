@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of the game, through the scene that Play builds.</summary>
+/// <summary>One test for each of the game's features, through the scene that Play builds.</summary>
 public class GameTests
 {
     private const string AdmobInter = "ca-app-pub-0000000000000000/2222222222";

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches the jobs rest on, in the game's own classes.</summary>
+/// <summary>The rules and branches the features rest on, in the game's own classes.</summary>
 public class RulesTests
 {
     public RulesTests()

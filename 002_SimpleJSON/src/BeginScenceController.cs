@@ -77,7 +77,7 @@ public class BeginScenceController : MonoBehaviour
         AdsAdmobScript.instance.SetId(_admobBanner, _admobInter);
         AdsFANScript.instance.SetId(_fbBanner, _fbInter);
         AdsController.instance.SetModeActive(_modeActive);
-        UImanager.instance.GetAdsRate(adsRate);
+        UImanager.instance.SetAdsRate(adsRate);
     }
 
     private IEnumerator LoadAdsConfig()
@@ -170,7 +170,7 @@ public class BeginScenceController : MonoBehaviour
         PlayerPrefs.SetInt("ADS_RATE", adsRate);
 
         AdsController.instance.SetModeActive(_modeActive);
-        UImanager.instance.GetAdsRate(adsRate);
+        UImanager.instance.SetAdsRate(adsRate);
 
         isConfiguredAds = true;
     }

@@ -86,7 +86,7 @@ public class EndPanel : MonoBehaviour
             && GameManager.instance.getCurrentBallSpeedLevel() >= PlayerSpriteController._instance.GetSpeedLevelLimit())
         {
             // Tank level 9 is the last one, so no promotion happens past it.
-            if (PlayerSpriteController._instance.GetCurrentTankLevel() == 9)
+            if (PlayerSpriteController._instance.GetCurrentTankLevel() == PlayerSpriteController._instance.GetMaxTankLevel())
             {
                 Debug.Log("Max Level");
             }

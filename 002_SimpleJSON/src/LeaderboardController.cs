@@ -95,10 +95,10 @@ public class LeaderboardController : MonoBehaviour
             // differ.
             if (child["me"].AsBool)
             {
-                int __score = child["score"].AsInt;
-                if (__score != Items.bestScore)
+                int serverScore = child["score"].AsInt;
+                if (serverScore != Items.bestScore)
                 {
-                    Items.bestScore = __score;
+                    Items.bestScore = serverScore;
                 }
             }
 

@@ -37,7 +37,7 @@ public class UImanager : MonoBehaviour {
 
     public float timeCheck;
     bool isDoubled;
-    bool isDbled;
+    bool isDoubleActive;
     public Transform loadingScreen,ratePanel;
     int adsRate;
     int currentBestScore;
@@ -62,7 +62,7 @@ public class UImanager : MonoBehaviour {
         isDoubled = false;
         // Starts true, is cleared once a rewarded video completes and is set again by StartGame.
         // It is handed to endPanel.UpdateTexts as the second argument.
-        isDbled = true;
+        isDoubleActive = true;
         AdsController.OnRewardedVideoComplete += AdsController_OnRewardComplete;
         // Best score from before the run. UpdateLeaderBoard compares against this rather than the
         // live Items.bestScore, which it overwrites.
@@ -120,7 +120,7 @@ public class UImanager : MonoBehaviour {
     /// The interstitial chance is 100 / (adsRate + 1) in integer maths. adsRate must not be -1,
     /// which divides by zero.
     /// </summary>
-    internal void GetAdsRate(int _adsRate)
+    internal void SetAdsRate(int _adsRate)
     {
         adsRate = _adsRate;
         Debug.Log(_adsRate);
@@ -133,7 +133,7 @@ public class UImanager : MonoBehaviour {
         GameManager.instance.SetForStartGame();
         isSecondChanceOn = true;
         isDoubled = false;
-        isDbled = true;
+        isDoubleActive = true;
         bestScoreTxt.text = string.Empty;
         menuBestscore.gameObject.SetActive(false);
         currentBestScore = Items.bestScore;
@@ -213,7 +213,7 @@ public class UImanager : MonoBehaviour {
             }          
             OnCompleteEnable();
             
-            endPanel.UpdateTexts(GameManager.instance.score,isDbled);
+            endPanel.UpdateTexts(GameManager.instance.score,isDoubleActive);
         }
         // Refreshed after UpdateLeaderBoard, which may have just raised Items.bestScore.
         bestScoreTxt.text = "Best: " + BlockPatternManager.instance.getString(Items.bestScore);
@@ -383,7 +383,7 @@ public class UImanager : MonoBehaviour {
         if (isSecondChanceOn)
         {
             continueGame();
-            isDbled = false;
+            isDoubleActive = false;
         }
         else if (!isDoubled)
         {
@@ -391,7 +391,7 @@ public class UImanager : MonoBehaviour {
             endPanel.UpdateTexts(GameManager.instance.score * 2,false);
             
             isDoubled = true;
-            isDbled = false;
+            isDoubleActive = false;
         }
 
     }

@@ -10,9 +10,9 @@ namespace LorroZa.Android
     /// </summary>
     public class AMSDK
     {
-        private static AndroidJavaClass lorrozaSdkClass = new AndroidJavaClass ("com.lorroza.sdk.AMSDK");
+        private static AndroidJavaClass lorrozaSdkClass = new AndroidJavaClass (Consts.AMSDKClassName);
 
-        private static AndroidJavaClass genderEnumClass = new AndroidJavaClass ("com.lorroza.sdk.models.Gender");
+        private static AndroidJavaClass genderEnumClass = new AndroidJavaClass (Consts.GenderClassName);
 
         public static void Init(String appKey)
         {
@@ -291,29 +291,29 @@ namespace LorroZa.Android
         public event EventHandler<EventArgs> OnAdDidClose;
         public event EventHandler<EventArgs> OnAdDidClick;
 
-        private AndroidJavaClass rViedoJavaClass;
+        private AndroidJavaClass rVideoJavaClass;
 
         public RewardedVideoClient () : base (Consts.RWListenerClassName)
         {
-            this.rViedoJavaClass = new AndroidJavaClass (Consts.RVideoClassName);
+            this.rVideoJavaClass = new AndroidJavaClass (Consts.RVideoClassName);
 
             // As with the other formats, a later client replaces this listener on the static Java
             // class.
-            this.rViedoJavaClass.CallStatic ("setListener", this);
+            this.rVideoJavaClass.CallStatic ("setListener", this);
         }
         public bool IsLoaded()
         {
-           return rViedoJavaClass.CallStatic<bool> ("isReady");
+           return rVideoJavaClass.CallStatic<bool> ("isReady");
         }
 
         public void Load()
         {
-            rViedoJavaClass.CallStatic ("load", Util.getCurrentActivity ());
+            rVideoJavaClass.CallStatic ("load", Util.getCurrentActivity ());
         }
 
         public void Show()
         {
-            rViedoJavaClass.CallStatic ("show", Util.getCurrentActivity ());
+            rVideoJavaClass.CallStatic ("show", Util.getCurrentActivity ());
         }
 
         /// <summary>

@@ -71,7 +71,7 @@ public class ChangeNameController : MonoBehaviour
                _myTxtMessage.text = "Change name successfully";
                // The name is stored only after the server succeeds, so the local copy and the
                // leaderboard stay in step.
-               PlayerPrefsController.SetStringData("USER_NAME", _newName);
+               PlayerPrefsController.SetStringData(RegisterKey.NAME_USER, _newName);
                _myController.gameObject.SetActive(true);
                _myBorder.DOScale(0.3f, 0.3f).SetEase(Ease.InOutBack).OnComplete(DeactivePopup);
            }

@@ -41,11 +41,11 @@ public class LeaderboardController : MonoBehaviour
         _myBorder.DOScale(1, 0.3f).SetEase(Ease.OutBack);
         // A long stored name is decrypted once and saved back in plain form, so later opens skip
         // the decryption.
-        _myName = PlayerPrefsController.GetStringData("USER_NAME", "Guest");
+        _myName = PlayerPrefsController.GetStringData(RegisterKey.NAME_USER, RegisterKey.DEFAULT_NAME);
         if (_myName.Length > 15)
         {
             _myName = StringCipher.Decrypt(_myName).Substring(7);
-            PlayerPrefsController.SetStringData("USER_NAME", _myName);
+            PlayerPrefsController.SetStringData(RegisterKey.NAME_USER, _myName);
         }
         _myScore = GameManager.instance.score;
 

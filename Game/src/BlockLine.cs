@@ -74,8 +74,8 @@ public class BlockLine : MonoBehaviour {
 		// The loop runs over the active layout's blocks, so blockValues must hold at least four or
 		// five entries to match the type.
 		for (int i = 0; i < blocksOfThisLine.Count; i++) {
-			BlockNumberAndColor _pattern = pattern.blockValues [i];
-			blocksOfThisLine [i].SetBlock (_pattern.Value , UImanager.instance.blockColors[_pattern.Color]);
+			BlockNumberAndColor numberAndColor = pattern.blockValues [i];
+			blocksOfThisLine [i].SetBlock (numberAndColor.Value , UImanager.instance.blockColors[numberAndColor.Color]);
 			blocksOfThisLine [i].isActive = true;
 			blocksOfThisLine [i].gameObject.SetActive (true);
 		}
